@@ -19,7 +19,7 @@ partial class AecDetailDataGridDragDropManager :
 		            int tableId, int sizeRowId )
     {
 	    fileName = getDragFilename(db, tableId, sizeRowId );
-	    NativeMethods.EnableFloatingWindowsHook( 1, 0 );
+	    NativeMethods.EnableFloatingWindowsHook( 1 );
         System.GC.KeepAlive(this);
     }
 
@@ -52,7 +52,7 @@ partial class AecDetailDataGridDragDropManager :
             // A missing or non-string description becomes an empty size text.
             string size = map["DESCRIPTION"] as string;
             if (size == null)
-                size = new string(string.Empty);
+                size = string.Empty;
 
             // Uses the row's own ID field, not the requested sizeRowId, for the image lookup and
             // the tool file.
@@ -70,5 +70,23 @@ partial class AecDetailDataGridDragDropManager :
 	    }
         System.GC.KeepAlive(this);
         return null;
+    }
+
+    /// <summary>
+    /// Writes the tool that the palette will create as a small XML file in the temp folder and
+    /// returns its path.
+    /// </summary>
+    protected virtual string createComponentToolDragFile( string dbGuid, string tableName, int tableId,
+                    int rowId, string size, string imageFileName )
+    {
+        string fileName = System.IO.Path.GetTempFileName();
+        new System.Xml.Linq.XElement("ComponentTool",
+            new System.Xml.Linq.XElement("DbGuid", dbGuid),
+            new System.Xml.Linq.XElement("TableName", tableName),
+            new System.Xml.Linq.XElement("TableId", tableId),
+            new System.Xml.Linq.XElement("RowId", rowId),
+            new System.Xml.Linq.XElement("Size", size),
+            new System.Xml.Linq.XElement("Image", imageFileName)).Save(fileName);
+        return fileName;
     }
 }

@@ -313,4 +313,26 @@ internal partial class AecDtlUiFormImageUtil :
         }
         return pImageStr;
     }
+
+    /// <summary>
+    /// The size row's PICTURE, found in the component's group images folder the way the component's
+    /// own picture is; null when the row names none or the file is missing.
+    /// </summary>
+    private string GetImagePath(Autodesk.ADT.AecDtlDbLib.Components.DBAccess.ComponentDbManager db,
+                    int compID, int rowID,
+                    int thumbnailImageWidth,
+                    int thumbnailImageHeight,
+        ref bool bThumbNail)
+    {
+        Autodesk.ADT.AecDtlDbLib.Components.Component component = db.GetComponent(compID);
+        if (component.TableName == null || component.TableName.Length == 0)
+        {
+            return null;
+        }
+        Autodesk.ADT.AecDtlDbLib.Collections.MapStringToObj row = db.ComponentSizeTableDataManager.GetComponentSizeData(component.TableName, rowID);
+        Autodesk.ADT.AecDtlDbLib.Components.Component sizeRow = new Autodesk.ADT.AecDtlDbLib.Components.Component();
+        sizeRow.Picture = row == null ? null : row["PICTURE"] as string;
+        sizeRow.ParentGroupId = component.ParentGroupId;
+        return GetComponentImagePath(db, sizeRow);
+    }
 }

@@ -42,6 +42,11 @@ namespace msclr.interop
             Dispose(true);
             System.GC.SuppressFinalize(this);
         }
+        private void ReleaseString()
+        {
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(_ip);
+            _ip = System.IntPtr.Zero;
+        }
     }
 
     internal class context_node_char : context_node_base, System.IDisposable
@@ -53,7 +58,7 @@ namespace msclr.interop
         /// </summary>
         private unsafe void ReleaseBuffer()
         {
-            NativeMethods.FreeMemory(_ptr);
+            NativeMethods.free(_ptr);
             System.GC.KeepAlive(this);
         }
         ~context_node_char()
