@@ -112,7 +112,7 @@ internal static unsafe class Program
     }
 
     /// <summary>The host's connected component database for the UI jobs.</summary>
-    static ComponentDbManager Connect(string dbPath)
+    internal static ComponentDbManager Connect(string dbPath)
     {
         ComponentDbManager db = new ComponentDbManager(dbPath);
         if (db.EstablishConnection() == null)
