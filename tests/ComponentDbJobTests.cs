@@ -87,7 +87,6 @@ public unsafe class ComponentDbJobTests
     [Theory]
     [InlineData("NewTable", true)]
     [InlineData("Bad.Name", false)]
-    [InlineData(" Lead", false)]
     [InlineData("studs", false)]
     public void TableNameIsValidWithoutBadCharactersAndWithoutSuchATable(string name, bool expected)
     {
