@@ -1,4 +1,4 @@
-// Stand-in for the host's detail-component database library (Autodesk.ADT.AecDtlDbLib): the
+// Stand-in for the host's detail-component database library: the
 // component database is an SQLite file with the schema in ComponentDb.sql.
 using System;
 using System.Collections.Generic;

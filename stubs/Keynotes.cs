@@ -1,4 +1,4 @@
-// Stand-in for the host's keynote library (Autodesk.ADT.AecDtlDbLib.Keynotes): its keynote cache and
+// Stand-in for the host's keynote library: its keynote cache and
 // the comparer that sorts keynotes.
 using System.Collections;
 

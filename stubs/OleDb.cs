@@ -1,4 +1,4 @@
-// Stand-in for the host's Autodesk.Aec.OleDb64 data provider: it wraps Mono.Data.Sqlite and turns
+// Stand-in for the host's OLE DB data provider: it wraps Mono.Data.Sqlite and turns
 // the module's SQL dialect into SQLite's.
 using System.Data;
 using System.Text;

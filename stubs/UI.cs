@@ -1,4 +1,4 @@
-// Stand-in for the host's detail-component UI library (Autodesk.ADT.AecDtlDbUI): the interfaces
+// Stand-in for the host's detail-component UI library: the interfaces
 // through which the UI calls this module, and the component wizard's XML manager.
 using Autodesk.ADT.AecDtlDbLib.Components;
 using Autodesk.ADT.AecDtlDbLib.Components.DBAccess;
