@@ -72,6 +72,7 @@ internal static unsafe class Program
                 db.Disconnect();
                 Console.WriteLine(fileName == null ? "no drag file" : "drag file: " + fileName + Environment.NewLine + File.ReadAllText(fileName));
                 Console.WriteLine("hook: " + Host.HookState);
+                Console.WriteLine("hook reset needed: " + dragDrop.needFloatingWindowHookReset());
                 return 0;
             }
             case "plugin/2":

@@ -20,6 +20,7 @@ partial class AecDetailDataGridDragDropManager :
     {
 	    fileName = getDragFilename(db, tableId, sizeRowId );
 	    NativeMethods.EnableFloatingWindowsHook( 1 );
+        m_bNeedFloatingWindowHookReset = true;
         System.GC.KeepAlive(this);
     }
 

@@ -805,6 +805,7 @@ internal partial class NativeMethods
 			catch (SystemException ex)
 			{
 				((DataBaseAccessManagerBase)manager).HandleException(ex);
+				return Acad.ErrorStatus.eInvalidInput;
 			}
 		}
 		finally

@@ -14,6 +14,10 @@ public unsafe class ComponentDbJobTests
             Assert.Equal(Acad.ErrorStatus.eOk, NativeMethods.LoadComponentTableIds(null, db.Fingerprint, compId));
             Assert.Equal(9, NativeMethods.GetCompTypeId(compId));
             Assert.Equal(31, NativeMethods.GetCompRowId(compId));
+            db.Execute("DROP TABLE Angles");
+            compId = Host.NewCompId();
+            Assert.Equal(Acad.ErrorStatus.eInvalidInput, NativeMethods.LoadComponentTableIds(null, db.Fingerprint, compId));
+            Assert.Equal(0, NativeMethods.GetCompTypeId(compId));
         }
     }
 

@@ -67,6 +67,7 @@ public class ImageAndDragTests
         dragDrop.DoPreDragDrop(ref fileName, manager, tableId, rowId);
         manager.Disconnect();
         Assert.Equal("on", Host.HookState);
+        Assert.True(dragDrop.needFloatingWindowHookReset());
         return fileName;
     }
 
